@@ -71,9 +71,9 @@ namespace WindowsControlLibrary1 {
 
         protected override bool ProcessTabKey(bool forward)
         {
-            // While true, returning false leaves Tab unused for moving focus between fields.
+            // While true, returning true reports Tab as handled, so it is not used for moving focus between fields.
             if (this.interceptTabKey) {
-                return false;
+                return true;
             }
             else {    
                 return base.ProcessTabKey(forward);
@@ -87,7 +87,7 @@ namespace WindowsControlLibrary1 {
         /// </summary>
         private void txtControlNumberEdit_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
         {
-            base.OnKeyDown(e);
+            this.OnKeyDown(e);
         }
 
         protected override void Dispose( bool disposing ) {

@@ -38,6 +38,18 @@ public class ControlNumberEditTests
                 Send(box, WM_CHAR, c);
     }
 
+    // Presses Tab in the box with the given modifiers held, set where Mono's X11 driver keeps the keyboard's state.
+    static void Tab(Control box, Keys modifiers)
+    {
+        var keyboard = typeof(Form).Assembly.GetType("System.Windows.Forms.XplatUIX11")
+            .GetField("Keyboard", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        var state = (byte[])keyboard.GetType().GetField("key_state_table", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(keyboard);
+        state[(int)Keys.ControlKey] = (byte)((modifiers & Keys.Control) != 0 ? 0x80 : 0);
+        state[(int)Keys.ShiftKey] = (byte)((modifiers & Keys.Shift) != 0 ? 0x80 : 0);
+        try { Send(box, WM_KEYDOWN, (int)Keys.Tab); }
+        finally { state[(int)Keys.ControlKey] = state[(int)Keys.ShiftKey] = 0; }
+    }
+
     [Fact]
     public void TypingLetsOnlyDigitsInAndShowsTheRefusedOnes()
     {
@@ -67,6 +79,23 @@ public class ControlNumberEditTests
             Assert.Equal("123", edit.Text);
             edit.Text = "9";
             Assert.Equal("9", edit.Controls[0].Text);
+        }
+    }
+
+    [Fact]
+    public void TabStaysInTheFieldUntilCtrlTabInTheBox()
+    {
+        using (var form = Host(out var edit, out var next))
+        {
+            var box = edit.Controls[0];
+            Tab(box, Keys.None);
+            Assert.True(box.Focused);
+            Tab(box, Keys.Control | Keys.Shift);
+            Tab(box, Keys.None);
+            Assert.True(box.Focused);
+            Tab(box, Keys.Control);
+            Tab(box, Keys.None);
+            Assert.True(next.Focused);
         }
     }
 }
